@@ -1,0 +1,29 @@
+using UnityEngine;
+using SimpleFramework;
+using SceneManager = SimpleFramework.SceneManager;
+
+public class LoadScreen : MonoBehaviour {
+	
+	//1.BGM
+	public AudioClip BGMMainMenu;
+
+	//2.Load animations
+	public UIAnnounceLoading uiAnnounceLoading;
+
+	//3.Logo
+	public RectTransform logoGame;
+    public RectTransform logoTalmerix;
+
+	//4.Start
+	private void Start()
+	{
+        StartCoroutine (uiAnnounceLoading.Show ());
+		SoundEngine.Instance.PlayBGM (BGMMainMenu, 1.0f);
+
+		//Scale anims
+		logoGame.localScale = Vector3.one * 1.2f;
+
+        LeanTween.scale(logoGame, Vector3.one, 1).setEase(LeanTweenType.easeOutExpo);
+    
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using TMPro;
+
+namespace MiniGameSlot
+{
+    public class UIEnemyHP : UIGauge
+    {
+
+        public UIEnemyHP()
+        {
+
+        }
+    }
+
+
+}

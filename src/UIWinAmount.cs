@@ -1,0 +1,11 @@
+using UnityEngine;
+using TMPro;
+
+public class UIWinAmount : UIValue
+{
+    public UIWinAmount()
+    {
+
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace UnityEngine.PostProcessing
+{
+    public sealed class TrackballGroupAttribute : PropertyAttribute
+    {
+        public TrackballGroupAttribute()
+        {
+        }
+    }
+}
