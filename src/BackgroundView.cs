@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using SmartLocalization;
-using DG.Tweening;
 
 public class BackgroundView : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SimpleFramework;
 using UnityEngine.SceneManagement;
-using SimpleFramework.App.Module;
 
 /// <summary>
 /// Holds no fields or methods.

@@ -1,5 +1,4 @@
 using System.Collections;
-using PlayerPrefs = SimpleFramework.UPlayerPrefs;
 using Save = SimpleFramework.GameDataController;
 using SimpleFramework;
 
@@ -18,6 +17,7 @@ public class GameAPIController : APIController {
 
 	//2.Server
 	public Server server;
+	public string localWorkURL = "http://192.168.100.22/slot/php/";
 
 	//3.Set URL
 	public void SetServerURL()
@@ -25,7 +25,7 @@ public class GameAPIController : APIController {
 		switch (server)
 		{
 			case Server.LOCAL_WORK:
-				baseURL = "http://192.168.100.22/slot/php/";
+				baseURL = localWorkURL;
 				break;
 
 			case Server.LIVE:

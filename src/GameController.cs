@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SimpleFramework;
 using SmartLocalization;
-using SimpleFramework.Data;
-using SimpleFramework.App.Module;
 using UnityEngine.SceneManagement;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SimpleFramework.Input;
-using SimpleFramework.IO;
 using SimpleFramework;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SimpleFramework;
-using SceneManager = SimpleFramework.SceneManager;
 
 public class LoadScreen : MonoBehaviour {
 	

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SimpleFramework.Util;
 using System.Collections.Generic;
 using SimpleFramework.UI;
 using UnityEngine.UI;

@@ -98,6 +98,7 @@ namespace MiniGameSlot
 
         public void Init()
         {
+            isLocal = SlotTreasure.Instance.local;
 
             foreach (Reel re in reels)
             {
@@ -254,7 +255,7 @@ namespace MiniGameSlot
         /// <summary>
         private WINNING_TYPE GetWinningTypeFromDrawingHat()
         {
-            return drawingHat[UnityEngine.Random.Range(0, drawingHat.Count - 1)];
+            return drawingHat[UnityEngine.Random.Range(0, drawingHat.Count)];
         }
         /// <summary>
         /// This method finds a winning reel position for winning type
@@ -292,9 +293,9 @@ namespace MiniGameSlot
             ReelPosition pos = new ReelPosition();
             while (true)
             {
-                int pos1 = UnityEngine.Random.Range(0, reels[0].strip.Count - 1);
-                int pos2 = UnityEngine.Random.Range(0, reels[1].strip.Count - 1);
-                int pos3 = UnityEngine.Random.Range(0, reels[2].strip.Count - 1);
+                int pos1 = UnityEngine.Random.Range(0, reels[0].strip.Count);
+                int pos2 = UnityEngine.Random.Range(0, reels[1].strip.Count);
+                int pos3 = UnityEngine.Random.Range(0, reels[2].strip.Count);
                 pos.values = new List<int> { pos1, pos2, pos3 };
 
                 bool isWinning = false;
@@ -325,7 +326,7 @@ namespace MiniGameSlot
 
             while (isWinning)
             {
-                rp.values[2] = (int)UnityEngine.Random.Range(0, reels[2].strip.Count - 1);
+                rp.values[2] = (int)UnityEngine.Random.Range(0, reels[2].strip.Count);
                 isWinning = false;
                 foreach (ReelPosition winp in winningPosAll)
                 {
@@ -451,7 +452,7 @@ namespace MiniGameSlot
                 }
 
                 // delay third reel when first two reels stopped on the same symbols
-                if (reelIndex == 2 && stopSymbols[0] == stopSymbols[1])
+                if (reelIndex == 2 && stopSymbols[0].sym == stopSymbols[1].sym)
                 {
                     yield return new WaitForSeconds(1f);
                 }

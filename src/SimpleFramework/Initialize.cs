@@ -57,7 +57,7 @@ namespace SimpleFramework
 			AsyncOperation async = Application.LoadLevelAdditiveAsync(scene);
 			yield return async;
 			
-			// optionalScenesLoaded is never incremented here, so the count shown stays 0.
+			optionalScenesLoaded++;
 			if (Debug.isDebugBuild) Debug.Log( scene+".unity Loaded("+optionalScenesLoaded+"/"+optionalAdditiveScenesToLoad.Count+")");		
 		}
 		

@@ -94,8 +94,7 @@ namespace SimpleFramework
 		}
 
 		/// <summary>
-		/// isLoadingLevel is never reset in the shown code, so after the first call later LoadLevel
-		/// calls are ignored.
+		/// Calls while a level load is running or with an empty name are ignored, not queued.
 		/// </summary>
 		public void LoadLevel( string sceneName, int effectIndex=-1) {
 			Debug.Log("LoadLevel "+sceneName);
@@ -145,6 +144,7 @@ namespace SimpleFramework
 			}
 			
 			isLoadingScene = false;
+			isLoadingLevel = false;
 			GameModel.Instance.userInputEnabled = true;
 			// Only the flag is cleared; timeScale is left as it was.
 			GameModel.isPaused=false;
