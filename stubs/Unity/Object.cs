@@ -94,7 +94,8 @@ namespace UnityEngine
         static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
         {
             bool engineType = from.GetType().Assembly == typeof(Object).Assembly;
-            for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            if (from is Behaviour b) ((Behaviour)to).enabledField = b.enabledField;
+            for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -247,8 +248,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool enabledField = true;
-        internal bool awoken;
+        internal bool enabledField = true, awoken;
 
         public bool enabled
         {
