@@ -55,7 +55,7 @@ namespace UnityEngine
             building = 0;
             Time.Reset();
             Debug.isDebugBuild = true;
-            Advertisements.Advertisement.result = Advertisements.ShowResult.Finished;
+            Advertisements.Advertisement.result = Advertisements.ShowResult.Skipped;
         }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }

@@ -106,8 +106,8 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        /// <summary>The result the next view reports; set by the host (a finished view unless set).</summary>
-        public static ShowResult result = ShowResult.Finished;
+        /// <summary>The result the next view reports; set by the host (skipped unless set, as nothing is shown).</summary>
+        public static ShowResult result = ShowResult.Skipped;
 
         public static bool IsReady(string placementId) { return true; }
 
