@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public bool enabled = true;
         public Material material { get { return materialField ?? (materialField = new Material((Shader)null)); } set { materialField = value; } }
-        public Material sharedMaterial { get { return material; } set { materialField = value; } }
     }
 
     public class Material : Object

@@ -261,7 +261,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return enabledField && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -315,7 +314,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentField; } set { SetParent(value); } }
         public Transform root { get { return parentField == null ? this : parentField.root; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
