@@ -18,6 +18,12 @@ public class UiTests : World
         void OnEnable() => all.Add(gameObject);
     }
 
+    /// <summary>Stands for the scene's vertical layout: each row sits 100 units under the one before it.</summary>
+    class Row : MonoBehaviour
+    {
+        void Start() => transform.localPosition = new Vector3(0f, -100f * transform.parent.Cast<Transform>().ToList().IndexOf(transform), 0f);
+    }
+
     static readonly Type Tmp = typeof(TextMeshProUGUI), Rect = typeof(RectTransform), Group = typeof(CanvasGroup);
 
     public UiTests() { Spawned.all.Clear(); }
@@ -163,7 +169,7 @@ public class UiTests : World
         {
             l.scrollView = New<SimpleScrollRect>(l);
             l.scrollContent = New<RectTransform>(l.scrollView).gameObject;
-            var item = New<UILeaderboardItem>(null, Rect, typeof(Image), typeof(Button));
+            var item = New<UILeaderboardItem>(null, Rect, typeof(Image), typeof(Button), typeof(Row));
             (item.textfieldPlayerName, item.textfieldPlayerScore, item.textfieldPlayerRank) = (Text(item), Text(item), Text(item));
             item.GetComponent<Button>().targetGraphic = item.GetComponent<Image>();
             item.highlight = Color.red;
@@ -178,7 +184,7 @@ public class UiTests : World
         Assert.Equal(new[] { 47, 48, 49, 50, 51 }, rows.Select(i => i.playerRank));
         Assert.Equal(new[] { 1f, 1f, 1f, 1.05f, 1f }, rows.Select(i => i.transform.localScale.x));
         Assert.Equal(Color.red, rows[3].GetComponent<Image>().color);
-        Assert.Equal(-100f, board.scrollContent.transform.localPosition.y);
+        Assert.Equal(200f, board.scrollContent.transform.localPosition.y);
     }
 
     [Fact]

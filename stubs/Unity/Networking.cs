@@ -158,6 +158,11 @@ namespace UnityEngine.Networking
                     isNetworkError = true;
                     error = "Cannot connect to destination host";
                 }
+                catch (Exception e)
+                {
+                    isNetworkError = true;
+                    error = e.Message;
+                }
             }
             isDone = true;
         }
