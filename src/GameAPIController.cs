@@ -29,7 +29,7 @@ public class GameAPIController : APIController {
 				break;
 
 			case Server.LIVE:
-				baseURL = "http://www.slotgame.example/app/slot/php/";
+				baseURL = "https://www.slotgame.example/app/slot/php/";
 				break;
 		}
 	}

@@ -56,9 +56,7 @@ public class SpinButton : GUIButton
 	public void EnableAndUnlock()
 	{
 		_interactableLocked = false;
-		// Sets the button directly but leaves _interactable unchanged, so the getter can disagree
-		// with the button's real state.
-		button.interactable = true;
+		_interactable = button.interactable = true;
         // Stops any Idle pulse and restores scale 1, so a cancelled tween mid-pulse (e.g. at 1.03)
         // does not leave the button enlarged.
         LeanTween.cancel(gameObject);
@@ -68,7 +66,7 @@ public class SpinButton : GUIButton
 	public void DisableAndLock()
 	{
 		_interactableLocked = true;
-		button.interactable = false;
+		_interactable = button.interactable = false;
         LeanTween.cancel(gameObject);
         transform.localScale = Vector3.one;
     }

@@ -57,16 +57,16 @@ public class Ticker : MonoBehaviour
 			return;
 		}
 
+		// Winners are shown largest win first, e.g. wins 50, 200, 120 appear as 200, 120, 50.
+		// Thanks entries keep the order they were given in.
+		_winEntries = winEntries != null ? winEntries.OrderByDescending((GlobalWinNotify item) => item.win).ToList() : null;
+		_thanksEntries = thanksEntries;
+
 		if(showCoroutine != null)
 		{
 			StopCoroutine(showCoroutine);
 		}
 		showCoroutine = StartCoroutine(ShowCoroutine());
-
-		// Winners are shown largest win first, e.g. wins 50, 200, 120 appear as 200, 120, 50.
-		// Thanks entries keep the order they were given in.
-		_winEntries = winEntries != null ? winEntries.OrderByDescending((GlobalWinNotify item) => item.win).ToList() : null;
-		_thanksEntries = thanksEntries;
 	}
 
 	private void Reset()

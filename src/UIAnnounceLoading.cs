@@ -26,7 +26,7 @@ public class UIAnnounceLoading : UIAnnouncement {
     public override IEnumerator Hide() {
         currentRequests--;
         yield return new WaitForSeconds(0.1f);
-        if (currentRequests > 1) yield break;
+        if (currentRequests > 0) yield break;
         SimpleFramework.GameModel.Instance.userInputEnabled = true;
 
         LeanTween.cancel(gameObject);
@@ -37,7 +37,7 @@ public class UIAnnounceLoading : UIAnnouncement {
 
         yield return new WaitForSeconds(0.7f);
         // Checked again after the fade, because a Show may have come in during it.
-        if (currentRequests > 1) yield break;
+        if (currentRequests > 0) yield break;
 
         if (loaderCorutine != null) StopCoroutine(loaderCorutine);
 

@@ -46,9 +46,10 @@ public class UILeaderboardCategory : MonoBehaviour
 		int rank = startRank + 1;
 
 		foreach(var item in APIController.Instance.GetAPI<APILeaderboardReceive>().data){
-			// Entries without a name are skipped and do not consume a rank, so following rows
-			// shift up by one.
+			// Entries without a name are skipped but still consume their rank, so following rows
+			// keep the server's ranks.
 			if(string.IsNullOrEmpty(item.playername)){
+				rank ++;
 				continue;
 			}
 

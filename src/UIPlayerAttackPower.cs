@@ -13,7 +13,7 @@ using SimpleFramework;
         public void Invalidate(bool animateAnyChange = false)
         {
             LeanTween.cancel(GetComponent<RectTransform>());
-            LeanTween.scale(GetComponent<RectTransform>(), Vector3.one * 1.5f, 0.2f);
+            LeanTween.scale(GetComponent<RectTransform>(), Vector3.one, 0.2f);
             APIPlayerInfoReceive.Data player = APIController.Instance.GetAPI<APIPlayerInfoReceive>().data[0];
             float currentValue = _value;
             int basicAttack = player.attackPower;

@@ -279,6 +279,12 @@ public class ApiTests : World
             Assert.False(offline.isShowing);
             Assert.True(loading.isShowing);
             Until(() => !loading.isShowing);
+            // Two requests open: the end of the first leaves the loader on.
+            api.StartCoroutine(api.OnConnectionRequest());
+            api.StartCoroutine(api.OnConnectionRequest());
+            api.StartCoroutine(api.OnConnectionSuccess());
+            Host.RunFor(1f);
+            Assert.True(loading.isShowing);
 
             for (int i = 0; i < 9; i++) offline.SecretButtonClick();
             Assert.False(offline.errorLogPanel.activeSelf);

@@ -188,6 +188,13 @@ public class FrameworkTests : World
         model.userInputEnabled = true;
         model.userInputEnabled = true;
         Assert.Equal(new[] { GameEvent.PAUSE, GameEvent.UNPAUSE, GameEvent.USER_INPUT_DISABLED, GameEvent.USER_INPUT_ENABLED }, events);
+        // A scene load while paused ends the pause, time scale included.
+        Host.RegisterScene("A", () => { });
+        var framework = Make<SimpleFrameworkGameController>();
+        framework.PauseToggle();
+        framework.LoadScene("A");
+        Until(() => !framework.isLoadingScene);
+        Assert.Equal((false, 1f), (GameModel.isPaused, Time.timeScale));
     }
 
     [Fact]

@@ -181,7 +181,7 @@ public class UiTests : World
         board.Show();
         Until(() => board.GetComponent<CanvasGroup>().alpha == 1f);
         var rows = board.scrollContent.GetComponentInChildren<UILeaderboardCategory>().items;
-        Assert.Equal(new[] { 47, 48, 49, 50, 51 }, rows.Select(i => i.playerRank));
+        Assert.Equal(new[] { 47, 48, 49, 50, 52 }, rows.Select(i => i.playerRank));
         Assert.Equal(new[] { 1f, 1f, 1f, 1.05f, 1f }, rows.Select(i => i.transform.localScale.x));
         Assert.Equal(Color.red, rows[3].GetComponent<Image>().color);
         Assert.Equal(200f, board.scrollContent.transform.localPosition.y);
@@ -207,6 +207,8 @@ public class UiTests : World
         var seen = new List<string> { "" };
         Until(() => (seen = seen.Union(new[] { c.ticker.thanksItem.textfield.text, c.ticker.winItem.textfield.text }).ToList()).Count == 7, 20f);
         Assert.Equal("|Supporting players:|t1|Congratulations:|b: <color=#ffc555><b>200</b></color>|c|a", string.Join("|", seen.Select((s, i) => i > 4 ? s.Substring(0, 1) : s)));
+        c.ticker.Setup(init.globalWinNotify);
+        Until(() => c.ticker.winItem.textfield.text.StartsWith("b:"), 20f);
         c.WinText("WIN");
         Host.RunFor(4.9f);
         Assert.Equal((0f, "WIN"), (strip.alpha, c.winTextField.text));
@@ -235,6 +237,8 @@ public class UiTests : World
         level.Invalidate();
         attack.Invalidate();
         Until(() => view.GetComponent<CanvasGroup>().alpha == 1f && level.value == 60f, 1f);
+        Host.RunFor(0.3f);
+        Assert.Equal(1f, attack.transform.localScale.x);
         Assert.Equal(("Me", "Lv. 7", "40 <size=35>EXP</size>", 0.6f), (view.playerName.text, level.label.text, level.valueTextfield.text, level.bar.fillAmount));
         Assert.Equal(("12", 14f, 12f / 14f), (attack.valueTextfield.text, attack.maxValue, attack.bar.fillAmount));
     }

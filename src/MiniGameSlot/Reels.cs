@@ -452,7 +452,7 @@ namespace MiniGameSlot
                 }
 
                 // delay third reel when first two reels stopped on the same symbols
-                if (reelIndex == 2 && stopSymbols[0].sym == stopSymbols[1].sym)
+                if (reelIndex == 1 && stopSymbols[0].sym == stopSymbols[1].sym)
                 {
                     yield return new WaitForSeconds(1f);
                 }

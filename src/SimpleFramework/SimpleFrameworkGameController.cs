@@ -146,8 +146,9 @@ namespace SimpleFramework
 			isLoadingScene = false;
 			isLoadingLevel = false;
 			GameModel.Instance.userInputEnabled = true;
-			// Only the flag is cleared; timeScale is left as it was.
+			// Ends a pause in full: the flag, and what OnUnPause restores, such as timeScale.
 			GameModel.isPaused=false;
+			OnUnPause();
 			if(effectIndex >= 0){
 				SceneTransitionEffects.Instance.AnimateIn(effectIndex);
 			}
