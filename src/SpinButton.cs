@@ -56,7 +56,7 @@ public class SpinButton : GUIButton
 	public void EnableAndUnlock()
 	{
 		_interactableLocked = false;
-		_interactable = button.interactable = true;
+		interactable = true;
         // Stops any Idle pulse and restores scale 1, so a cancelled tween mid-pulse (e.g. at 1.03)
         // does not leave the button enlarged.
         LeanTween.cancel(gameObject);
